@@ -150,7 +150,7 @@ public class AdsManager : MonoBehaviour
 
     public void ShowAds_Action(Action action)
     {
-        if (interstitial.IsLoaded())
+        if (interstitial != null && interstitial.IsLoaded())
             StartCoroutine(IShowAds_Action(action, interstitial));
         else
             action.Invoke();
@@ -158,7 +158,7 @@ public class AdsManager : MonoBehaviour
 
     public void ShowAds_ActionGO(Action action)
     {
-        if (interstitialGameOver.IsLoaded())
+        if (interstitialGameOver != null && interstitialGameOver.IsLoaded())
             StartCoroutine(IShowAds_Action(action, interstitialGameOver));
         else
             action.Invoke();

@@ -6,7 +6,7 @@ public enum TouchZoneType
     /// <summary>
     /// Values run 0 to 6 in order; adding zones at the end keeps the rest unchanged.
     /// </summary>
-    Eyes,                                // Глаза
+    Head,                                // Голова
     Puzo,                                // Живот
     HandRight,                           // Правая рука
     HandLeft,                            // Левая рука

@@ -140,7 +140,7 @@ public class WindowGameplay : GUIWindow
 
         if(touchTimer > 8f)
         {
-            if(FindObjectOfType<ActionSelector>().CurrentAction == ActionSelector.Action.Walk)
+            if(FindObjectOfType<ActionSelector>().CurrentAction == ActionType.Hand)
             {
                 EmotionController.Instance.Say(aloneClips[Random.Range(0, aloneClips.Length)]);
             }
@@ -190,6 +190,7 @@ public class WindowGameplay : GUIWindow
 
     void VkChecking()
     {
+        vkTimer += Time.deltaTime;
         if (vkTimer > 300)
         {
             if(SaveManager.coinsCount > 200)
