@@ -192,8 +192,11 @@ public class Commands
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = parameters.Select((p, i) => p.ParameterType == typeof(PointerEventData) ? new PointerEventData(null)
             : i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-        object result = method.Invoke(target, values);
-        if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
+        try
+        {
+            if (method.Invoke(target, values) is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
+        }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
     }
 
     static string Show(object value)

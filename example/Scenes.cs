@@ -268,7 +268,7 @@ public static class Scenes
             .Select(f => new FontPack { font = new Font(f.Item1), fontSize = f.Item2 }).ToArray();
         Fill(customBrush);
 
-        Shop<WindowClothes>(canvas, ProductType.Clothes, clothes);
+        var clothesShop = Shop<WindowClothes>(canvas, ProductType.Clothes, clothes);
         var brushes = Shop<WindowBrushes>(canvas, ProductType.Brush, P("Свой текст", 20, 1), P("Звезда", 50, 1),
             P("Молния", 80, 1, forAds: true), P("Череп", 300, 3), P("Сердце", 0, 1, exclusive: true));
         var colors = Shop<WindowColors>(canvas, ProductType.Color, P("Коричневый", 0, 1), P("Белый", 100, 1),
@@ -318,7 +318,8 @@ public static class Scenes
         selector.bearCollider = bearBox;
         selector.animator = animator;
         selector.projectilePlace = Obj("ProjectilePlace", null, active: false);
-        foreach (string name in new[] { "clothesGUI", "brushesGUI", "brushBackground", "weaponGUI", "bearInputColliders", "shareUpButton", "backButton" })
+        selector.clothesGUI = clothesShop.gameObject;
+        foreach (string name in new[] { "brushesGUI", "brushBackground", "weaponGUI", "bearInputColliders", "shareUpButton", "backButton" })
             typeof(ActionSelector).GetField(name).SetValue(selector, Obj(name, hud, active: false));
         Fill(selector);
         selector.upButtons.transform.SetParent(hud, false);
