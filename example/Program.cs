@@ -79,7 +79,7 @@ public class Commands
                 case "click": Click(words); break;
                 case "type": ((InputField)Member(Find(words[1]), words[2])).text = string.Join(" ", words.Skip(3)); break;
                 case "set": Set(Find(words[1]), words[2], words[3]); break;
-                case "inspect": output.WriteLine(words[2] + " = " + Show(Member(Find(words[1]), words[2]))); return true;
+                case "inspect": output.WriteLine(words[2] + " = " + Show(Inspect(words[1], words[2]))); return true;
                 case "show": case "hide": Object(words[1]).SetActive(words[0] == "show"); break;
                 case "video": Advertisement.nextResult = (ShowResult)Enum.Parse(typeof(ShowResult), words[1], true); return true;
                 case "mouse": EngineHost.SetMouse(Point(words, 2), words[1] != "up"); break;
@@ -102,7 +102,7 @@ public class Commands
             }
             EngineHost.Frame(Frame);
         }
-        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is InvalidOperationException || e is FormatException || e is InvalidCastException)
+        catch (Exception e)
         {
             output.WriteLine("cannot: " + e.Message);
         }
@@ -159,6 +159,14 @@ public class Commands
         return found.FirstOrDefault() ?? throw new ArgumentException("no " + selector);
     }
 
+    /// <summary>A member of a component, or a static one of a class (e.g. SaveManager coinsCount).</summary>
+    static object Inspect(string selector, string name)
+    {
+        Type type = TypeNamed(selector.Split('@')[0]);
+        if (typeof(Component).IsAssignableFrom(type)) return Member(Find(selector), name);
+        return (object)type.GetProperty(name)?.GetValue(null) ?? type.GetField(name)?.GetValue(null);
+    }
+
     static object Member(object target, string name)
     {
         Type type = target.GetType();
@@ -202,7 +210,7 @@ public class Commands
     static string Show(object value)
     {
         if (value is string s) return s;
-        if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
+        if (value is IEnumerable list && !(value is Component)) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
         return Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 

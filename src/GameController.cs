@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,19 +9,8 @@ public class GameController : MonoBehaviour {
     public TSD4Spawner spawner;
     public PlusObject plusPrefab;
 
-    /// <summary>
-    /// Points sampled along a swipe between two frames.
-    /// </summary>
-    const int swipeSteps = 10;
-
     Vector3 prevPointer;
     bool gameOver;
-
-    /// <summary>
-    /// Items already sliced and pieces made during this frame; a destroyed object lives until
-    /// the frame ends.
-    /// </summary>
-    HashSet<GameObject> slicedThisFrame = new HashSet<GameObject>();
 
     void Start()
     {
@@ -31,6 +19,10 @@ public class GameController : MonoBehaviour {
         TSD4ScoreModel.instance.missed = 0;
     }
 
+    /// <summary>
+    /// The swipe from the pointer's last point to this frame's is followed in ten steps; an item
+    /// under a step is sliced, across the swipe, and its pieces go after their lifespan.
+    /// </summary>
     void Update()
     {
         if (Input.GetMouseButtonDown(0))
@@ -44,69 +36,25 @@ public class GameController : MonoBehaviour {
         }
 
         Vector3 pointer = Input.mousePosition;
-        float dx = pointer.x - prevPointer.x;
-        float dy = pointer.y - prevPointer.y;
-
-        if (!gameOver && (dx != 0f || dy != 0f))
+        Vector3 normal = new Vector3(prevPointer.y - pointer.y, pointer.x - prevPointer.x, 0f);
+        for (int i = 1; i <= 10 && !gameOver; i++)
         {
-            // The cut's normal lies in the XY plane, across the swipe.
-            float length = (float)System.Math.Sqrt(dx * dx + dy * dy);
-            Vector3 normal = new Vector3(-dy / length, dx / length, 0f);
-
-            slicedThisFrame.Clear();
-            for (int i = 1; i <= swipeSteps && !gameOver; i++)
+            RaycastHit hit;
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Vector3.Lerp(prevPointer, pointer, i / 10f)), out hit))
             {
-                float t = (float)i / swipeSteps;
-                Vector3 point = new Vector3(prevPointer.x + dx * t, prevPointer.y + dy * t, 0f);
-                SliceAt(point, normal);
+                SliceItem item = hit.collider.GetComponent<SliceItem>();
+                if (item != null)
+                {
+                    item.Slice();
+                    foreach (GameObject piece in Slicer.Slice(item.gameObject, hit.point, normal))
+                    {
+                        piece.AddComponent<TSD4Fate>();
+                    }
+                }
             }
         }
 
         prevPointer = pointer;
-    }
-
-    void SliceAt(Vector3 screenPoint, Vector3 normal)
-    {
-        RaycastHit hit;
-        Ray ray = Camera.main.ScreenPointToRay(screenPoint);
-        if (!Physics.Raycast(ray, out hit) || hit.collider == null)
-        {
-            return;
-        }
-
-        GameObject go = hit.collider.gameObject;
-        if (slicedThisFrame.Contains(go))
-        {
-            return;
-        }
-
-        SliceItem item = go.GetComponent<SliceItem>();
-        if (item == null || !item.enabled)
-        {
-            return;
-        }
-
-        slicedThisFrame.Add(go);
-        item.Slice();
-
-        if (gameOver)
-        {
-            return;
-        }
-
-        GameObject[] pieces = Slicer.Slice(go, hit.point, normal);
-        foreach (GameObject piece in pieces)
-        {
-            slicedThisFrame.Add(piece);
-            // A piece is no longer an item: it neither scores nor ends the round.
-            SliceItem pieceItem = piece.GetComponent<SliceItem>();
-            if (pieceItem != null)
-            {
-                pieceItem.enabled = false;
-                Destroy(pieceItem);
-            }
-            piece.AddComponent<TSD4Fate>();
-        }
     }
 
     public void AddScore(int score, int coins, GameObject item)
@@ -114,8 +62,8 @@ public class GameController : MonoBehaviour {
         TSD4ScoreModel.instance.primarySlices += score;
         SaveManager.coinsCount += coins;
 
-        GameObject plus = Instantiate(plusPrefab.gameObject, item.transform.position, plusPrefab.transform.rotation);
-        plus.GetComponent<PlusObject>().SetText("+" + score);
+        PlusObject plus = Instantiate(plusPrefab, item.transform.position, plusPrefab.transform.rotation);
+        plus.SetText("+" + score);
     }
 
     /// <summary>
@@ -129,21 +77,7 @@ public class GameController : MonoBehaviour {
             return;
         }
         gameOver = true;
-
         spawner.enabled = false;
-
-        int score = TSD4ScoreModel.instance.slices;
-        int best = SaveManager.GetGameScore(1);
-        if (score > best)
-        {
-            SaveManager.SetGameScore(1, score);
-            best = score;
-        }
-
-        if (LeaderboardManager.Instance != null)
-        {
-            LeaderboardManager.Instance.ReportGameScore(0);
-        }
-        Windows.GetWindow<WindowGameOver>().OpenWindow(score, best);
+        Windows.GetWindow<WindowGameOver>().OpenGameOver(TSD4ScoreModel.instance.slices);
     }
 }

@@ -32,12 +32,7 @@ public class GameJumpController : MonoBehaviour {
             return;
         }
 
-        FlyItemStruct flyItem = FindItem(item);
-        if (flyItem == null)
-        {
-            return;
-        }
-
+        FlyItemStruct flyItem = System.Array.Find(spawner.items, i => item.name == i.prefab.name + "(Clone)");
         if (flyItem.eatable)
         {
             SaveManager.coinsCount += flyItem.coins;
@@ -51,37 +46,9 @@ public class GameJumpController : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// The spawner's entry whose prefab the item was made from (a clone is named after its prefab
-    /// with "(Clone)").
-    /// </summary>
-    FlyItemStruct FindItem(GameObject item)
-    {
-        foreach (FlyItemStruct flyItem in spawner.items)
-        {
-            if (flyItem.prefab != null && (item.name == flyItem.prefab.name + "(Clone)" || item.name == flyItem.prefab.name))
-            {
-                return flyItem;
-            }
-        }
-        return null;
-    }
-
     void GameOver()
     {
         isGameOver = true;
-
-        int best = SaveManager.GetGameScore(2);
-        if (score > best)
-        {
-            SaveManager.SetGameScore(2, score);
-            best = score;
-        }
-
-        if (LeaderboardManager.Instance != null)
-        {
-            LeaderboardManager.Instance.ReportGameScore(1);
-        }
-        Windows.GetWindow<WindowGameOver>().OpenWindow(score, best);
+        Windows.GetWindow<WindowGameOver>().OpenGameOver(score);
     }
 }

@@ -7,16 +7,8 @@ public class SpaceItem : MonoBehaviour {
 
     public int coins = 1;
 
-    bool collected;
-
     public void Activate()
     {
-        if (collected)
-        {
-            return;
-        }
-        collected = true;
-
         SaveManager.coinsCount += coins;
         SoundManager.Instance.Coin();
         Destroy(gameObject);

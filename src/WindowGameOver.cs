@@ -15,6 +15,18 @@ public class WindowGameOver : GUIWindow {
         Open();
     }
 
+    /// <summary>
+    /// Ends a round of game gameIndex + 1: its best score is kept when beaten and reported to its
+    /// leaderboard, and the window shows the score and the best.
+    /// </summary>
+    public void OpenGameOver(int score)
+    {
+        int best = Mathf.Max(score, SaveManager.GetGameScore(gameIndex + 1));
+        SaveManager.SetGameScore(gameIndex + 1, best);
+        LeaderboardManager.Instance.ReportGameScore(gameIndex);
+        OpenWindow(score, best);
+    }
+
     public void _BackToValerka_()
     {
         LoadingManager.Instance.LoadScene("Main", "Загрузка сцены...");
