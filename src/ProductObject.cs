@@ -86,10 +86,10 @@ public class ProductObject : MonoBehaviour {
                 if (SaveManager.IsProductBought(productType, prod.name))
                 {
                     // The product counts as applied when the saved selection for its type equals
-                    // its name.
+                    // its name (a background's id, which _Apply_ selects).
                     var condition = productType == ProductType.Brush ? SaveManager.SelectedBrush == prod.name :
                         productType == ProductType.Color ? SaveManager.SelectedColor == prod.name :
-                        productType == ProductType.Background ? SaveManager.SelectedBackground == prod.name :
+                        productType == ProductType.Background ? SaveManager.SelectedBackground == prod.id :
                         productType == ProductType.Weapon ? SaveManager.SelectedWeapon == prod.name : false;
 
 

@@ -133,7 +133,7 @@ public class WindowPromoCode : GUIWindow
                         SaveManager.BuyProduct(ProductType.Color, itemName);
 
                         Windows.GetWindow<WindowDialog>().OpenInfo("Добавлен цвет: \n" + itemName);
-                        Windows.GetWindow<WindowBrushes>().UpdateButtons();
+                        Windows.GetWindow<WindowColors>().InitProducts();
                     }
                     else if (str.StartsWith("weapon_"))
                     {
