@@ -44,7 +44,7 @@ public class WindowGameplay : GUIWindow
                 if (levelPoinsToLevel < points)
                 {
                     points -= levelPoinsToLevel;
-                    levelPoinsToLevel *= 1.2f;
+                    levelPoinsToLevel *= 1.3f;
                     level++;
                 }
                 else

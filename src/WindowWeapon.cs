@@ -15,6 +15,7 @@ public class WindowWeapon : ProductShop
     public override void AfterBuy(string productName)
     {
         SaveManager.BuyProduct(ProductType.Weapon, productName);
+        SaveManager.SelectedWeapon = productName;
 
         FindObjectOfType<WeaponPage>().UpdateCurrentWeapon();
     }
