@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,7 +22,8 @@ public class GameController : MonoBehaviour {
 
     /// <summary>
     /// The swipe from the pointer's last point to this frame's is followed in ten steps; an item
-    /// under a step is sliced, across the swipe, and its pieces go after their lifespan.
+    /// under a step is sliced once, across the swipe, and its pieces (no longer items) go after
+    /// their lifespan.
     /// </summary>
     void Update()
     {
@@ -30,24 +32,27 @@ public class GameController : MonoBehaviour {
             prevPointer = Input.mousePosition;
         }
 
-        if (!Input.GetMouseButton(0))
+        if (!Input.GetMouseButton(0) || Input.mousePosition == prevPointer)
         {
             return;
         }
 
         Vector3 pointer = Input.mousePosition;
         Vector3 normal = new Vector3(prevPointer.y - pointer.y, pointer.x - prevPointer.x, 0f);
+        List<SliceItem> sliced = new List<SliceItem>();
         for (int i = 1; i <= 10 && !gameOver; i++)
         {
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Vector3.Lerp(prevPointer, pointer, i / 10f)), out hit))
             {
                 SliceItem item = hit.collider.GetComponent<SliceItem>();
-                if (item != null)
+                if (item != null && !sliced.Contains(item))
                 {
+                    sliced.Add(item);
                     item.Slice();
                     foreach (GameObject piece in Slicer.Slice(item.gameObject, hit.point, normal))
                     {
+                        Destroy(piece.GetComponent<SliceItem>());
                         piece.AddComponent<TSD4Fate>();
                     }
                 }
