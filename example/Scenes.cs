@@ -113,18 +113,22 @@ public static class Scenes
         return Fill(shop);
     }
 
-    static Camera MainCamera(float z = -10)
+    static Camera MainCamera()
     {
-        var camera = Obj("Main Camera", null, 0, 0, z).AddComponent<Camera>();
+        var camera = Obj("Main Camera", null, 0, 0, -10).AddComponent<Camera>();
         camera.tag = "MainCamera";
         return camera;
     }
 
-    static WindowGameOver GameOverWindow(Transform canvas, int gameIndex)
+    /// <summary>What each mini-game's scene has: the camera, sounds, leaderboards, and its game-over window.</summary>
+    static Transform GameScene(int gameIndex)
     {
-        var window = Add<WindowGameOver>("WindowGameOver", canvas, active: false);
-        window.gameIndex = gameIndex;
-        return window;
+        MainCamera();
+        Add<SoundManager>("SoundManager");
+        Add<LeaderboardManager>("LeaderboardManager");
+        Transform canvas = Obj("Canvas").transform;
+        Add<WindowGameOver>("WindowGameOver", canvas, active: false).gameIndex = gameIndex;
+        return canvas;
     }
 
     static T Prefab<T>(T c) where T : Component => EngineHost.MakePrefab(c);
@@ -350,11 +354,7 @@ public static class Scenes
 
     static void SliceGame()
     {
-        MainCamera();
-        Add<SoundManager>("SoundManager");
-        Add<LeaderboardManager>("LeaderboardManager");
-        Transform canvas = Obj("Canvas").transform;
-        GameOverWindow(canvas, 0);
+        GameScene(0);
 
         SliceItem Item(string name, bool mustSlice, int score)
         {
@@ -394,11 +394,7 @@ public static class Scenes
 
     static void JumpGame()
     {
-        MainCamera();
-        Add<SoundManager>("SoundManager");
-        Add<LeaderboardManager>("LeaderboardManager");
-        Transform canvas = Obj("Canvas").transform;
-        GameOverWindow(canvas, 1);
+        Transform canvas = GameScene(1);
 
         var floor = Obj("Floor", null, 0, -3.5f, 0.75f);
         floor.tag = "floor";
@@ -442,11 +438,7 @@ public static class Scenes
 
     static void SpaceGame()
     {
-        MainCamera();
-        Add<SoundManager>("SoundManager");
-        Add<LeaderboardManager>("LeaderboardManager");
-        Transform canvas = Obj("Canvas").transform;
-        GameOverWindow(canvas, 2);
+        GameScene(2);
 
         var bear = Obj("Bear", null, 0, -2);
         Box<BoxCollider>(bear, 1.2f, 1.6f, 1, true);
