@@ -1,6 +1,5 @@
-// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api, AdMob), which can't be had
-// here. An interstitial loads at once and closes as soon as it is shown.
-// AdFailedToLoadEventArgs is the game's own copy in src/GoogleMobileAds/Api.
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api, AdMob), which can't be had here: an interstitial
+// loads at once and closes as soon as it is shown. AdFailedToLoadEventArgs is the game's own, in src/GoogleMobileAds/Api.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -9,10 +8,7 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public AdRequest Build()
-            {
-                return new AdRequest();
-            }
+            public AdRequest Build() => new AdRequest();
         }
     }
 
@@ -21,40 +17,29 @@ namespace GoogleMobileAds.Api
         readonly string adUnitId;
         bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+#pragma warning disable CS0067 // never fails to load
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdClosed;
+#pragma warning restore CS0067
 
-        public InterstitialAd(string adUnitId)
-        {
-            this.adUnitId = adUnitId;
-        }
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
+        public bool IsLoaded() => loaded;
 
         public void Show()
         {
-            if (!loaded)
-                return;
+            if (!loaded) return;
             Console.WriteLine("[ads] interstitial " + adUnitId + " shown");
             loaded = false;
-            if (OnAdClosed != null)
-                OnAdClosed(this, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Destroy()
-        {
-            loaded = false;
-        }
+        public void Destroy() { loaded = false; }
     }
 }

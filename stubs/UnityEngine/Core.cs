@@ -29,7 +29,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj, float t = 0f) { EngineHost.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { EngineHost.Destroy(obj, 0f); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -87,7 +86,6 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default(T); }
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return EngineHost.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -111,11 +109,9 @@ namespace UnityEngine
         public Transform transform => owner?.transform;
         public override string name { get { return owner?.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -127,7 +123,6 @@ namespace UnityEngine
             get { return isEnabled; }
             set { if (isEnabled == value) return; isEnabled = value; if (owner != null) EngineHost.Reconcile(owner); }
         }
-        public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,11 +147,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine co in EngineHost.coroutines) if (co.owner == this) co.done = true; }
 
         public void Invoke(string methodName, float time) { EngineHost.invokes.Add(new EngineHost.Timed(this, methodName, Time.time + time)); }
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.target == this); }
-        public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.target == this && i.method == methodName);
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -212,11 +202,9 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-        public void Translate(Vector3 v) { localPosition += v; }
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
         /// <summary>Walks a copy of the children, so that a child may be destroyed on the way.</summary>
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

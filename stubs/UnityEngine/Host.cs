@@ -57,7 +57,6 @@ namespace UnityEngine
         public static void AddResource(string path, Object asset) { resources[path] = asset; }
         internal static Object Resource(string path) { resources.TryGetValue(path, out Object o); return o == null ? null : o; }
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
-        internal static string SceneName(int index) => scenes[index].name;
 
         /// <summary>Runs the action with the messages of every object it makes held back, then sends them
         /// (Awake and OnEnable), as the engine does when a scene or a prefab is loaded.</summary>

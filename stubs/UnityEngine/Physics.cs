@@ -8,23 +8,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
+        public float mass = 1f, drag;
         public bool useGravity = true, isKinematic;
         Vector3 force, torque;
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force) force += f;
-            else if (mode == ForceMode.Acceleration) force += f * mass;
-            else velocity += mode == ForceMode.Impulse ? f / mass : f;
-        }
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += t; }
-        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(f, mode); }
+        /// <summary>A force, applied over the next physics step.</summary>
+        public void AddForce(Vector3 f) { force += f; }
+        public void AddTorque(Vector3 t) { torque += t; }
+        public void AddForceAtPosition(Vector3 f, Vector3 position) { AddForce(f); }
 
         internal void Integrate(float dt)
         {
@@ -34,7 +28,6 @@ namespace UnityEngine
                 velocity += force / mass * dt;
                 velocity *= 1f / (1f + drag * dt);
                 angularVelocity += torque / mass * dt;
-                angularVelocity *= 1f / (1f + angularDrag * dt);
                 transform.position += velocity * dt;
                 if (angularVelocity.magnitude > 1e-4f) transform.rotation = Quaternion.Euler(angularVelocity * (dt * Mathf.Rad2Deg)) * transform.rotation;
             }
@@ -98,7 +91,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit
@@ -107,7 +99,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
         /// <summary>For a MeshCollider: where the ray hit its bounds, across (x) and up (y), from 0 to 1.</summary>
         public Vector2 textureCoord { get; internal set; }
         public int triangleIndex { get; internal set; }
@@ -145,8 +136,6 @@ namespace UnityEngine
             }
             return found;
         }
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity) => Raycast(ray, out RaycastHit hit, maxDistance);
 
         internal static void Step(float dt)
         {
@@ -202,12 +191,10 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f, fieldOfView = 60f;
-        public bool orthographic = true;
-        public Color backgroundColor;
+        public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
         /// <summary>Orthographic: the screen's centre is the camera's position, its height 2 × orthographicSize;
         /// z is the depth from the camera. A negative depth lies behind the camera, where the screen's axes come

@@ -31,9 +31,6 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
 
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var block = new Color[blockWidth * blockHeight];
@@ -43,7 +40,6 @@ namespace UnityEngine
         }
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         /// <summary>Reads from the active render texture or the screen: nothing is rendered, so the block reads blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
@@ -105,17 +101,11 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object { }
-
     public class Material : Object
     {
         readonly System.Collections.Generic.Dictionary<string, Texture> textures = new System.Collections.Generic.Dictionary<string, Texture>();
         public Color color = Color.white;
-        public Shader shader;
 
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; shader = source.shader; name = source.name; foreach (var kv in source.textures) textures[kv.Key] = kv.Value; }
 
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
@@ -176,18 +166,14 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
-            if (isPlaying && enabled && volume > 0 && !mute) Console.WriteLine("[sound] " + clip.name);
+            if (clip != null && enabled && volume > 0) Console.WriteLine("[sound] " + clip.name);
         }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
         {
-            if (oneShot != null && enabled && volume * volumeScale > 0 && !mute) Console.WriteLine("[sound] " + oneShot.name);
+            if (oneShot != null && enabled && volume * volumeScale > 0) Console.WriteLine("[sound] " + oneShot.name);
         }
     }
 }

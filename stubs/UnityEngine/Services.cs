@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
@@ -83,7 +82,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; }
         public static void OpenURL(string url) { Console.WriteLine("[open url] " + url); }
-        public static void Quit() { Console.WriteLine("[quit]"); }
     }
 
     /// <summary>Saved settings, kept in PlayerPrefs.txt in the data folder and written at each change.</summary>
@@ -122,7 +120,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
@@ -154,7 +151,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => EngineHost.Resource(path);
-        public static T Load<T>(string path) where T : Object => EngineHost.Resource(path) as T;
 
         /// <summary>Every live object of the type, inactive ones too, in an array made as T[].</summary>
         public static Object[] FindObjectsOfTypeAll(Type type)
@@ -168,7 +164,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET, done when it is made: it is finished at once.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -193,7 +189,6 @@ namespace UnityEngine
 
         public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
         public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
-        public void Dispose() { }
     }
 
     public static class Social
@@ -201,11 +196,10 @@ namespace UnityEngine
         public static ISocialPlatform Active { get; set; } = new Local();
         public static ILocalUser localUser => Active.localUser;
         public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
-        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
     }
 
     /// <summary>The Android bridge: each call is printed, as the device would receive it.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -216,7 +210,6 @@ namespace UnityEngine
         static T Make<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
         void Print(string method, object[] args) { Console.WriteLine("[android] " + className + "." + method + "(" + string.Join(", ", args) + ")"); }
         public override string ToString() => className;
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -262,8 +255,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
     }
 }
@@ -284,7 +275,6 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { EngineHost.LoadScene(EngineHost.SceneName(sceneBuildIndex)); }
         public static Scene GetActiveScene() => EngineHost.activeScene;
         internal static void Loaded(Scene scene) { sceneLoaded?.Invoke(scene, LoadSceneMode.Single); }
         internal static void Reset() { sceneLoaded = null; }
@@ -304,7 +294,6 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
-        void ShowLeaderboardUI();
     }
 
     /// <summary>Sign-in on this device: it always succeeds, with the name the host sets; scores are kept in memory,
@@ -335,8 +324,6 @@ namespace UnityEngine.SocialPlatforms
             if (!scores.TryGetValue(userName, out long old) || score > old) scores[userName] = score;
             callback?.Invoke(true);
         }
-
-        public void ShowLeaderboardUI() { foreach (string board in boards.Keys.ToArray()) ShowLeaderboardUI(board); }
 
         public void ShowLeaderboardUI(string board)
         {

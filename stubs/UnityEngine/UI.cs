@@ -54,10 +54,8 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public Transition transition = Transition.ColorTint;
-        public bool interactable = true;
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
@@ -65,7 +63,6 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData) { onClick.Invoke(); }
     }
 
     public class Slider : Selectable
