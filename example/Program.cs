@@ -210,6 +210,7 @@ public class Commands
     static string Show(object value)
     {
         if (value is string s) return s;
+        if (value is Text text) return text.text;
         if (value is IEnumerable list && !(value is Component)) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
         return Convert.ToString(value, CultureInfo.InvariantCulture);
     }
