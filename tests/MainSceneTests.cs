@@ -17,8 +17,6 @@ public class MainSceneTests
 
     static ProductObject Item(string name) => Object.FindObjectsOfType<ProductObject>().First(p => p.prod != null && p.prod.name == name);
 
-    static string Dialog(Session s) => s.Get<WindowDialog>().dialogText.text;
-
     // A later launch: saved data first, then the start.
     static Session Saved(Action save)
     {
@@ -204,10 +202,10 @@ public class MainSceneTests
             Assert.Contains("levelText: 2", screen);
             Assert.Contains("levelNeededText: УРОВЕНЬ 3", screen);
             s.Do("click ProductObject@Череп _LevelLock_");
-            Assert.Equal("Нужно достигнуть 3 уровня", Dialog(s));
+            Assert.Equal("Нужно достигнуть 3 уровня", s.Dialog);
 
             s.Do("click WindowDialog _OK_", "click ProductObject@Звезда _Buy_");
-            Assert.Equal("Недостаточно монет.", Dialog(s));
+            Assert.Equal("Недостаточно монет.", s.Dialog);
             Assert.Equal(0, SaveManager.coinsCount);
             Assert.False(SaveManager.IsProductBought(ProductType.Brush, "Звезда"));
         }
@@ -222,7 +220,7 @@ public class MainSceneTests
             s.Do("click WindowGameplay _ADMIN_Points_", "click WindowGameplay _ADMIN_Points_", "click WindowDialog _OK_", Paint, "wait 1.5", "click PainterPage _OpenBrushes_", "wait 0.1");
             Assert.True(Item("Молния").adsWatch.activeSelf);
             Assert.Contains("[ads] video rewardedVideo: Finished", s.Do("click ProductObject@Молния _ShowAds_"));
-            Assert.Equal("Добавлен продукт: Молния", Dialog(s));
+            Assert.Equal("Добавлен продукт: Молния", s.Dialog);
             Assert.True(SaveManager.IsProductBought(ProductType.Brush, "Молния"));
 
             // The cooldown is shared: the colours' ad item waits, showing the time left.

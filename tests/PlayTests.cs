@@ -17,8 +17,6 @@ public class PlayTests
         typeof(WindowGameplay).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(s.Get<WindowGameplay>(), value);
     }
 
-    static string Dialog(Session s) => s.Get<WindowDialog>().gameObject.activeSelf ? s.Get<WindowDialog>().dialogText.text : "";
-
     static string Inspect(Session s, string what) => s.Do("inspect " + what).Trim();
 
     static string Weapon(Session s) => s.Get<WeaponPage>().currentWeaponIcon.sprite.name + ", " + Inspect(s, "WeaponPage currentProjectile");
@@ -41,7 +39,7 @@ public class PlayTests
             Assert.True(File.Exists(Path.Combine(s.Data, "CanvasTexture.png")));
             Assert.Equal((1, "", false), (SaveManager.BrushesCount, SaveManager.SelectedBrush, SaveManager.IsProductBought(ProductType.Brush, "Звезда")));
             s.Do("click PainterPage _Clear_");
-            Assert.Equal("Вы уверены, что хотите удалить все татуировки?", Dialog(s));
+            Assert.Equal("Вы уверены, что хотите удалить все татуировки?", s.Dialog);
             s.Do("click WindowDialog _NO_");
             Assert.Equal(1, SaveManager.BrushesCount);
             s.Do("click PainterPage _Clear_", Yes);
@@ -136,16 +134,16 @@ public class PlayTests
         {
             var coins = s.Get<CoinsWindow>();
             s.Do("wait 1", "click WindowGameplay _OpenCoins_", "video skipped", "click CoinsWindow _ShowAdsForCoins_");
-            Assert.Equal("Чтобы получить награду, нужно посмотреть видео полностью!", Dialog(s));
+            Assert.Equal("Чтобы получить награду, нужно посмотреть видео полностью!", s.Dialog);
             s.Do(Ok, "video failed", "click CoinsWindow _ShowAdsForCoins_");
-            Assert.Equal(("Ошибка загрузки видео!", 0), (Dialog(s), SaveManager.coinsCount));
+            Assert.Equal(("Ошибка загрузки видео!", 0), (s.Dialog, SaveManager.coinsCount));
             s.Do(Ok, "click CoinsWindow _ShowAdsForCoins_");
-            Assert.Equal(("Тебе начислено 100 дополнительных монет!", 100), (Dialog(s), SaveManager.coinsCount));
+            Assert.Equal(("Тебе начислено 100 дополнительных монет!", 100), (s.Dialog, SaveManager.coinsCount));
             Assert.Equal(("0:35", false), (coins.timerText.text, coins.adsWatch.activeSelf));
             s.Do(Ok, "wait 1");
             Assert.Equal("0:34", coins.timerText.text);
             string printed = s.Do("click CoinsWindow _EnterVk_");
-            Assert.Equal(("Добавлено 300 монет!", 400), (Dialog(s), SaveManager.coinsCount));
+            Assert.Equal(("Добавлено 300 монет!", 400), (s.Dialog, SaveManager.coinsCount));
             Assert.Equal((false, true), (coins.buttonEnter.activeSelf, coins.buttonAlready.activeSelf));
             Assert.Contains(Vk, printed);
         }
@@ -159,16 +157,16 @@ public class PlayTests
         {
             var hud = s.Get<WindowGameplay>();
             s.Do(AddPoints);
-            Assert.Equal(("99", "1", ""), (hud.pointsText.text, hud.levelText.text, Dialog(s)));
+            Assert.Equal(("99", "1", ""), (hud.pointsText.text, hud.levelText.text, s.Dialog));
             Assert.Contains("[sound] congratClip", s.Do(AddPoints));
-            Assert.Equal("Ураааа, Ты достиг 2 уровня! Держи 200 монет за старания :)", Dialog(s));
+            Assert.Equal("Ураааа, Ты достиг 2 уровня! Держи 200 монет за старания :)", s.Dialog);
             Assert.Equal(("198", "2", 200), (hud.pointsText.text, hud.levelText.text, SaveManager.coinsCount));
             Assert.Equal(98f / 130f, hud.starFill.fillAmount, 3);
             float time = Time.time;
             s.Do("wait 1");
             Assert.Equal((0f, time), (Time.timeScale, Time.time));
             s.Do(Ok, AddCoins);
-            Assert.Equal((1f, 1200, ""), (Time.timeScale, SaveManager.coinsCount, Dialog(s)));
+            Assert.Equal((1f, 1200, ""), (Time.timeScale, SaveManager.coinsCount, s.Dialog));
             s.Do("click WindowGameplay _ADMIN_RemoveAll_");
             Assert.Equal(("0", "0", "1"), (hud.coinsText.text, hud.pointsText.text, hud.levelText.text));
         }
@@ -205,18 +203,18 @@ public class PlayTests
             Assert.Contains("[sound] aloneClips", s.Do("wait 5"));
             SetTimer(s, "rateTimer", 219.9f);
             Assert.Contains("[sound] likeQuest", s.Do("wait 0.2"));
-            Assert.Equal("Валерке очень интересно, понравилась ли тебе эта игра?", Dialog(s));
+            Assert.Equal("Валерке очень интересно, понравилась ли тебе эта игра?", s.Dialog);
             Assert.Contains("[sound] likeYes", s.Do("wait 0.6", Yes));
-            Assert.Equal("А хочешь поставить оценку, чтобы Валерке было приятно? :)", Dialog(s));
+            Assert.Equal("А хочешь поставить оценку, чтобы Валерке было приятно? :)", s.Dialog);
             Assert.Contains(Store, s.Do(Yes));
             SetTimer(s, "rateTimer", 219.9f);
             SetTimer(s, "vkTimer", 299.9f);
             s.Do("wait 0.6");
-            Assert.Equal("", Dialog(s));
+            Assert.Equal("", s.Dialog);
             SaveManager.coinsCount = 201;
             SetTimer(s, "vkTimer", 299.9f);
             Assert.Contains("[sound] vkPageClip", s.Do("wait 0.2"));
-            Assert.Equal("У нас есть группа вконтакте! Хочешь посетить?", Dialog(s));
+            Assert.Equal("У нас есть группа вконтакте! Хочешь посетить?", s.Dialog);
             Assert.Contains(Vk, s.Do(Yes));
         }
     }
@@ -280,7 +278,7 @@ public class PlayTests
             var page = s.Get<GamePage>();
             s.Do("show GamePage", "click GamePage HowToPlay");
             Assert.Equal((true, 0f), (page.howToButton.activeSelf, Time.timeScale));
-            Assert.Equal("Нажимай на экран, когда яблоко будет на прицеле.", Dialog(s));
+            Assert.Equal("Нажимай на экран, когда яблоко будет на прицеле.", s.Dialog);
             s.Do(Ok, "hide GamePage");
             Assert.Equal((false, 1f), (page.howToButton.activeSelf, Time.timeScale));
         }

@@ -118,7 +118,7 @@ public class ServerTests
             Assert.Contains("<color=#333333FF>Тестер:</color> Привет всем", Chat(s));
             Assert.Equal("", chat.input.text);
             s.Do("type WindowChat input Ещё раз", "click WindowChat _SendMessage_", "wait 0.2");
-            Assert.Equal("Можно отправлять только одно сообщение в 5 сек.", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("Можно отправлять только одно сообщение в 5 сек.", s.Dialog);
             Assert.DoesNotContain("Ещё раз", Chat(s));
             s.Do("click WindowDialog _OK_", "wait 5", "click WindowChat _SendMessage_", "wait 0.2");
             Assert.Contains("<color=#333333FF>Тестер:</color> Ещё раз", Chat(s));
@@ -142,7 +142,7 @@ public class ServerTests
             Assert.Equal("Онлайн: 1", chat.onlineText.text);
             s.Do("click WindowChat _GetUserFromList_ 1", "click WindowChat _BanCurrenUser_", "wait 1.5");
             Assert.Equal("Тестер", chat.currentUserText.text);
-            Assert.Equal("Пользователь Тестер заблокирован!", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("Пользователь Тестер заблокирован!", s.Dialog);
             Assert.Contains("1. <color=#0067DFFF>Тестер</color><color=#B20000FF> (banned)</color>", chat.onlineUsersText.text);
 
             // Admin mode off: the banned user's message is refused.
@@ -152,15 +152,15 @@ public class ServerTests
             Assert.False(SaveManager.chatAdmin);
             s.Do("click WindowDialog _OK_", "click WindowGameplay _OpenChat_", "wait 0.5",
                 "type WindowChat input Меня слышно?", "click WindowChat _SendMessage_", "wait 0.2");
-            Assert.Equal("Вы заблокированы в этом чате.", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("Вы заблокированы в этом чате.", s.Dialog);
             Assert.DoesNotContain("Меня слышно?", Chat(s));
 
             // Back in admin mode: ban by name asks for one, then unbans.
             SaveManager.chatAdmin = true;
             s.Do("click WindowChat _BanUser_");
-            Assert.Equal("Введите имя пользователя!", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("Введите имя пользователя!", s.Dialog);
             s.Do("type WindowChat adminInput Тестер", "click WindowChat _BanUser_", "wait 0.2");
-            Assert.Equal("Пользователь Тестер разблокирован!", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("Пользователь Тестер разблокирован!", s.Dialog);
         }
     }
 
@@ -184,7 +184,7 @@ public class ServerTests
             Assert.Equal("Важно", chat.adminText.text);
 
             s.Do("click WindowChat _ClearChat_", "wait 2.1");
-            Assert.Equal("История очищена!", s.Get<WindowDialog>().dialogText.text);
+            Assert.Equal("История очищена!", s.Dialog);
             Assert.DoesNotContain("Первое", Chat(s));
 
             s.Do("type WindowChat adminInput Чат закрыт", "click WindowChat _SetDisableMessage_", "wait 2.1");

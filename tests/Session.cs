@@ -49,6 +49,9 @@ public sealed class Session : IDisposable
 
     public T Get<T>() where T : UnityEngine.Object => Windows.GetWindow<T>();
 
+    /// <summary>The open dialog's text; empty when it is closed.</summary>
+    public string Dialog => Get<WindowDialog>().gameObject.activeSelf ? Get<WindowDialog>().dialogText.text : "";
+
     public static void CopyFolder(string from, string to)
     {
         foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(dir.Replace(from, to));
