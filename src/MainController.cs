@@ -37,6 +37,7 @@ public class MainController : MonoBehaviour
 		// Delayed by one second so the greeting starts after the scene has settled.
 		Invoke("SayHello", 1f);
 		backWindow.UpdateBackground();
+		Windows.GetWindow<WindowClothes>().UpdateClothObjects();
 	}
 
 	private void SayHello()

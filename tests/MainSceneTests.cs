@@ -162,7 +162,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 8: the bear wears exactly the applied cloth of each type; unapply takes it off.
+    // Job 8: the bear wears exactly the applied cloth of each type; unapply takes it off; the next start wears them again.
     [Fact]
     public void BearWearsAppliedClothOfEachType()
     {
@@ -172,6 +172,9 @@ public class MainSceneTests
             Assert.Equal(new[] { "Шапка" }, Wears(s.Screen()));
             Assert.Equal(new[] { "Кепка", "Очки" }, Wears(s.Do("click ProductObject@Кепка _Apply_", "click ProductObject@Очки _Apply_", "screen")));
             Assert.Equal(new[] { "Очки" }, Wears(s.Do("click ProductObject@Кепка _Unapply_", "screen")));
+            s.Do("click ProductObject@Футболка _Apply_");
+            s.Start();
+            Assert.Equal(new[] { "Очки", "Футболка" }, Wears(s.Screen()));
         }
     }
 
