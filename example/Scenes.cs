@@ -197,6 +197,7 @@ public static class Scenes
             zone.zoneType = type;
             Box<BoxCollider>(zone.gameObject, w, h, 0.5f, true);
         }
+        zones.transform.SetParent(bear.transform);  // the body parts' zones move with the bear (it is pushed in weapon mode)
         var floor = Obj("Floor", null, 0, -4.1f, -5);
         Box<BoxCollider>(floor, 20, 1, 20);
 

@@ -97,7 +97,8 @@ public class PlayTests
         }
     }
 
-    // Job 15: a thrown projectile hits, pushes, angers the bear, sticks, a new one comes; buying or applying darts switches.
+    // Job 15: a thrown projectile hits, pushes, angers the bear, sticks, a new one comes, and the bear comes to rest, so each
+    // later throw at the head, belly or a hand hits too; buying or applying darts switches.
     [Fact]
     public void ThrownProjectileHitsAndIsReplacedAndDartsSwitchWeapon()
     {
@@ -117,6 +118,14 @@ public class PlayTests
             Assert.Equal("Сюрикен, currentProjectile =", Weapon(s));
             s.Do("wait 0.4");
             Assert.Equal("Сюрикен, currentProjectile = Shuriken(Clone)", Weapon(s));
+            Transform stuck = Object.FindObjectOfType<ActionSelector>().projectilePlace.transform;
+            foreach (string point in new[] { "360 640", "360 435", "219 474", "501 474", "360 640", "360 435" })
+            {
+                Assert.Contains("[sound] pushClip", s.Do("tap " + point, "wait 1"));
+                Assert.Equal(Vector3.zero, s.Get<WeaponPage>().bearCollider.GetComponent<Rigidbody>().velocity);
+                Assert.Equal("Сюрикен, currentProjectile = Shuriken(Clone)", Weapon(s));
+            }
+            Assert.Equal(7, stuck.childCount);
             s.Do(AddCoins, AddPoints, AddPoints, Ok, "click WeaponPage _OpenWeaponShop_", "click ProductObject@Дротики _Buy_");
             string afterBuy = Weapon(s);
             Assert.True(SaveManager.IsProductBought(ProductType.Weapon, "Дротики"));

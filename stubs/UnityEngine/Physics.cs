@@ -1,7 +1,7 @@
 // Stand-in of the engine's physics and camera: the engine can't be had here, so this is a plain model of them.
 // Rigidbodies fall and take forces; colliders are boxes along the axes (their bounds); a ray hits the nearest box;
 // OnTriggerEnter / OnCollisionEnter are sent when two boxes start to overlap, one of them with a rigidbody; a body
-// that runs into a static solid box is pushed back out. Cameras map the screen orthographically.
+// that runs into a static solid box is pushed back out and slowed by friction. Cameras map the screen orthographically.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -168,7 +168,7 @@ namespace UnityEngine
             touching = now;
         }
 
-        /// <summary>Moves the body out of the solid box along the axis of least overlap and stops it on that axis.</summary>
+        /// <summary>Moves the body out of the solid box along the axis of least overlap, stops it on that axis and slows its sliding.</summary>
         static void PushOut(Rigidbody body, Collider solid, Collider own)
         {
             if (body.isKinematic) return;
@@ -185,7 +185,13 @@ namespace UnityEngine
             shift[axis] = move;
             body.transform.position += shift;
             Vector3 v = body.velocity;
-            if (v[axis] * move < 0) { v[axis] = 0; body.velocity = v; }
+            if (v[axis] * move >= 0) return;
+            // The contact's friction (the engine's default, 0.6) takes off sliding speed in proportion to the stopped speed.
+            float normal = Math.Abs(v[axis]);
+            v[axis] = 0;
+            float slide = v.magnitude;
+            if (slide > 0) v *= 1 - Math.Min(slide, 0.6f * normal) / slide;
+            body.velocity = v;
         }
     }
 
