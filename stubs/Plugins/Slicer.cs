@@ -20,21 +20,16 @@ public static class Slicer
     /// </summary>
     public static GameObject[] Slice(GameObject target, Vector3 point, Vector3 normal)
     {
-        float length = (float)System.Math.Sqrt(normal.x * normal.x + normal.y * normal.y + normal.z * normal.z);
-        Vector3 n = length > 0f ? new Vector3(normal.x / length, normal.y / length, normal.z / length) : Vector3.up;
+        Vector3 n = normal.magnitude > 1e-5f ? normal.normalized : Vector3.up;
 
         // The main axis of the normal: 0 x, 1 y, 2 z.
         float ax = Mathf.Abs(n.x), ay = Mathf.Abs(n.y), az = Mathf.Abs(n.z);
         int axis = ax >= ay && ax >= az ? 0 : ay >= az ? 1 : 2;
 
         Transform tr = target.transform;
-        Vector3 scale = tr.localScale;
-        float size = axis == 0 ? scale.x : axis == 1 ? scale.y : scale.z;
-        Vector3 halfScale = new Vector3(
-            axis == 0 ? scale.x / 2f : scale.x,
-            axis == 1 ? scale.y / 2f : scale.y,
-            axis == 2 ? scale.z / 2f : scale.z);
-        float shift = Mathf.Abs(size) / 4f;
+        Vector3 halfScale = tr.localScale;
+        halfScale[axis] /= 2f;
+        float shift = Mathf.Abs(tr.localScale[axis]) / 4f;
 
         Rigidbody body = target.GetComponent<Rigidbody>();
 
@@ -42,11 +37,7 @@ public static class Slicer
         for (int i = 0; i < 2; i++)
         {
             float side = i == 0 ? 1f : -1f;
-            Vector3 pos = new Vector3(
-                tr.position.x + n.x * shift * side,
-                tr.position.y + n.y * shift * side,
-                tr.position.z + n.z * shift * side);
-            GameObject piece = Object.Instantiate(target, pos, tr.rotation);
+            GameObject piece = Object.Instantiate(target, tr.position + n * (shift * side), tr.rotation);
             piece.transform.localScale = halfScale;
             if (body != null)
             {

@@ -155,8 +155,8 @@ namespace UnityEngine
         /// <summary>Every live object of the type, inactive ones too, in an array made as T[].</summary>
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
-            Object[] found = EngineHost.Live().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray<Object>();
-            if (type == typeof(GameObject)) found = EngineHost.Live().ToArray<Object>();
+            Object[] found = type == typeof(GameObject) ? EngineHost.Live().ToArray<Object>()
+                : EngineHost.Live().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray<Object>();
             Array result = Array.CreateInstance(type, found.Length);
             Array.Copy(found, result, found.Length);
             return (Object[])result;
