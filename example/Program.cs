@@ -195,7 +195,7 @@ public class Commands
         Component target = Find(words[1]);
         string[] args = words.Skip(3).ToArray();
         MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == words[2]
-            && m.GetParameters().Count(p => !p.IsOptional || p.ParameterType == typeof(PointerEventData)) <= Math.Max(args.Length, m.GetParameters().Count(p => p.ParameterType == typeof(PointerEventData)))
+            && m.GetParameters().Count(p => !p.IsOptional && p.ParameterType != typeof(PointerEventData)) <= args.Length
             && m.GetParameters().Length >= args.Length) ?? throw new ArgumentException("no method " + words[2]);
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = parameters.Select((p, i) => p.ParameterType == typeof(PointerEventData) ? new PointerEventData(null)

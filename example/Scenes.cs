@@ -38,12 +38,12 @@ public static class Scenes
         return Fill(Obj(name, parent, x, y, z, active).AddComponent<T>());
     }
 
-    static T Box<T>(GameObject go, float w, float h, float d = 1, bool trigger = false) where T : Collider
+    static BoxCollider Box(GameObject go, float w, float h, float d = 1, bool trigger = false)
     {
         var box = go.AddComponent<BoxCollider>();
         box.size = new Vector3(w, h, d);
         box.isTrigger = trigger;
-        return box as T;
+        return box;
     }
 
     static Texture2D Blank(string name)
@@ -167,7 +167,7 @@ public static class Scenes
         GameObject bear = Obj("Bear", null, 0, -1.5f, -5);
         bear.transform.eulerAngles = new Vector3(270, 0, 180);
         bear.tag = "bearCollider";
-        var bearBox = Box<BoxCollider>(bear, 2.8f, 4.2f, 2);
+        var bearBox = Box(bear, 2.8f, 4.2f, 2);
         bearBox.enabled = false;
         GameObject model = Obj("Model", bear.transform);
         var mesh = model.AddComponent<SkinnedMeshRenderer>();
@@ -195,11 +195,11 @@ public static class Scenes
         {
             var zone = Add<TouchZone>(type.ToString(), zones.transform, x, y, z);
             zone.zoneType = type;
-            Box<BoxCollider>(zone.gameObject, w, h, 0.5f, true);
+            Box(zone.gameObject, w, h, 0.5f, true);
         }
         zones.transform.SetParent(bear.transform);  // the body parts' zones move with the bear (it is pushed in weapon mode)
         var floor = Obj("Floor", null, 0, -4.1f, -5);
-        Box<BoxCollider>(floor, 20, 1, 20);
+        Box(floor, 20, 1, 20);
 
         // The room: the standard one and the backgrounds of the shop, each a floor and a wall.
         GameObject standardBack = Obj("StandardBack", null, 0, 0, 5);
@@ -296,7 +296,7 @@ public static class Scenes
         {
             var page = Obj(w.Item2.Name + "Page", weaponPage.transform, active: false);
             var projectile = Obj(w.Item2.Name, page.transform, 0, -4, -8);
-            Box<BoxCollider>(projectile, 0.3f, 0.3f, 0.3f, true);
+            Box(projectile, 0.3f, 0.3f, 0.3f, true);
             Fill((Projectile)projectile.AddComponent(w.Item2));
             return new WeaponItem { Name = w.Item1, pageObject = page, projectilePrefab = projectile, icon = Art(w.Item1) };
         }).ToArray();
@@ -367,7 +367,7 @@ public static class Scenes
             item.maxForce = 640;
             item.gameObject.AddComponent<Rigidbody>();
             item.gameObject.AddComponent<MeshRenderer>();
-            Box<BoxCollider>(item.gameObject, 0.8f, 0.8f);
+            Box(item.gameObject, 0.8f, 0.8f);
             item.gameObject.AddComponent<TSD4BurstApartWhenSliced>();
             Fill(item.gameObject.AddComponent<TSD4SoundWhenSliced>());
             return Prefab(item);
@@ -399,11 +399,11 @@ public static class Scenes
 
         var floor = Obj("Floor", null, 0, -3.5f, 0.75f);
         floor.tag = "floor";
-        Box<BoxCollider>(floor, 20, 1, 5);
+        Box(floor, 20, 1, 5);
 
         var bear = Obj("Bear", null, 0, -2.25f, 0.75f);
         var body = bear.AddComponent<Rigidbody>();
-        Box<BoxCollider>(bear, 1, 1.5f);
+        Box(bear, 1, 1.5f);
         var model = bear.AddComponent<JumpModelController>();
         model.animat = bear.AddComponent<MegaPointCacheAnimator>();
         var swiper = bear.AddComponent<JumpSwiper>();
@@ -422,7 +422,7 @@ public static class Scenes
             item.speed = 2;
             item.rotationSpeed = new Vector3(0, 0, 2);
             item.tag = "flyItem";
-            Box<BoxCollider>(item.gameObject, 0.6f, 0.6f, 0.6f, true);
+            Box(item.gameObject, 0.6f, 0.6f, 0.6f, true);
             return new FlyItemStruct { prefab = Prefab(item).gameObject, eatable = eatable, coins = coins, frequency = frequency, horQueue = eatable, verQueue = eatable };
         }
 
@@ -442,7 +442,7 @@ public static class Scenes
         GameScene(2);
 
         var bear = Obj("Bear", null, 0, -2);
-        Box<BoxCollider>(bear, 1.2f, 1.6f, 1, true);
+        Box(bear, 1.2f, 1.6f, 1, true);
         bear.AddComponent<SpaceModelController>();
 
         // Stars drifting down; the first two reach the bear, the third passes it by.

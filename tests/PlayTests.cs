@@ -106,10 +106,12 @@ public class PlayTests
         {
             s.Do(Weapons, "wait 2");
             Assert.Equal("Сюрикен, currentProjectile = Shuriken(Clone)", Weapon(s));
+            Rigidbody bear = s.Get<WeaponPage>().bearCollider.GetComponent<Rigidbody>();
+            Transform stuck = Object.FindObjectOfType<ActionSelector>().projectilePlace.transform;
             string said = s.Do("tap 360 400", "wait 0.15");
             Assert.Contains("[sound] pushClip", said);
-            Assert.True(s.Get<WeaponPage>().bearCollider.GetComponent<Rigidbody>().velocity.z > 0);
-            Assert.Null(Object.FindObjectOfType<ActionSelector>().projectilePlace.transform.GetChild(0).GetComponent<Projectile>());
+            Assert.True(bear.velocity.z > 0);
+            Assert.Null(stuck.GetChild(0).GetComponent<Projectile>());
             Assert.Equal("currentEyesType = Lock", Inspect(s, "EmotionController currentEyesType"));
             // While he speaks (a random draw) the mouth talks instead.
             bool speaks = said.Contains("[sound] longClips") || said.Contains("[sound] shortClips");
@@ -118,11 +120,10 @@ public class PlayTests
             Assert.Equal("Сюрикен, currentProjectile =", Weapon(s));
             s.Do("wait 0.4");
             Assert.Equal("Сюрикен, currentProjectile = Shuriken(Clone)", Weapon(s));
-            Transform stuck = Object.FindObjectOfType<ActionSelector>().projectilePlace.transform;
             foreach (string point in new[] { "360 640", "360 435", "219 474", "501 474", "360 640", "360 435" })
             {
                 Assert.Contains("[sound] pushClip", s.Do("tap " + point, "wait 1"));
-                Assert.Equal(Vector3.zero, s.Get<WeaponPage>().bearCollider.GetComponent<Rigidbody>().velocity);
+                Assert.Equal(Vector3.zero, bear.velocity);
                 Assert.Equal("Сюрикен, currentProjectile = Shuriken(Clone)", Weapon(s));
             }
             Assert.Equal(7, stuck.childCount);
