@@ -50,6 +50,7 @@ public class AdsManager : MonoBehaviour
             Debug.LogWarning("Awake");
             Instance = this;
             DontDestroyOnLoad(gameObject);
+            SceneManager.sceneLoaded += OnSceneLoaded;
             if (!SaveManager.adsRemoved)
             {
                 RequestInterstitialTime();
@@ -178,8 +179,6 @@ public class AdsManager : MonoBehaviour
             adsShowing = true;
             inter.Show();
         }
-        else
-            newAction.Invoke();
         shadow.raycastTarget = false;
         while (adsShowing)
             yield return null;
@@ -208,6 +207,7 @@ public class AdsManager : MonoBehaviour
     void Admob_HandleOnAdClosedInter(object sender, EventArgs e)
     {
         Debug.LogWarning("Closed ADS time");
+        interstitial.Destroy();
         RequestInterstitialTime();
         adsShowing = false;
     }
@@ -215,6 +215,7 @@ public class AdsManager : MonoBehaviour
     void Admob_HandleOnAdClosedInterGameOver(object sender, EventArgs e)
     {
         Debug.LogWarning("Closed ADS game over");
+        interstitialGameOver.Destroy();
         RequestInterstitialGameOver();
         adsShowing = false;
     }

@@ -70,6 +70,8 @@ public class TextureManager : MonoBehaviour {
                     textures.Add(LoadSavedTexture(textureName));
                     textures[textures.Count - 1].name = textureName;
                 }
+
+                www.Dispose();
             }
         }
     }

@@ -34,6 +34,7 @@ public class VersionControl : MonoBehaviour {
 					Debug.LogWarning(whatsNew.text);
 
 					string newText = whatsNew.error==null ? " "+whatsNew.text : string.Empty;
+					whatsNew.Dispose();
 					string text = string.Format("Доступна новая версия приложения ({0}).{1} Обновить?",currentVersion.text,newText);
 
 					Windows.GetWindow<WindowDialog>().OpenQuestion(text,()=>{
@@ -49,6 +50,7 @@ public class VersionControl : MonoBehaviour {
 				}
 			}
 
+			currentVersion.Dispose();
 			yield return new WaitForSeconds(120);
 		}
 

@@ -57,6 +57,8 @@ public class WindowChat : GUIWindow {
     string onlineListString;
     string bannedListString;
 
+    Coroutine refreshOnline;
+
 
 
     float timeOut = 3f;
@@ -79,8 +81,8 @@ public class WindowChat : GUIWindow {
 
         if (SaveManager.chatAdmin)
         {
-            StopCoroutine(IRefreshOnline());
-            StartCoroutine(IRefreshOnline());
+            if (refreshOnline != null) StopCoroutine(refreshOnline);
+            refreshOnline = StartCoroutine(IRefreshOnline());
         }
     }
     void UpdateLogin()
@@ -171,11 +173,11 @@ public class WindowChat : GUIWindow {
         WWW onlineRequest = new WWW(WWWHelper.GameURL + "Chat/moderList.txt");
         yield return onlineRequest;
 
-        if (Social.localUser.userName.Length > 0 && onlineRequest.text.Contains("moder:" + Social.localUser.userName))
+        if (Social.localUser.userName.Length > 0 && onlineRequest.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None).Contains("moder:" + Social.localUser.userName))
         {
             moderButtons.SetActive(true);
-            StopCoroutine(IRefreshOnline());
-            StartCoroutine(IRefreshOnline());
+            if (refreshOnline != null) StopCoroutine(refreshOnline);
+            refreshOnline = StartCoroutine(IRefreshOnline());
         }
     }
 
@@ -409,7 +411,9 @@ public class WindowChat : GUIWindow {
 
             string userName = fragments[1];
 
-            if (userName != "UNDEFINED" && userName != "Аноним" && !(onlineUsersText.text.Contains(userName)))
+            bool banned = bannedListString.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None).Contains(userName);
+
+            if (userName != "UNDEFINED" && userName != "Аноним" && !realUsers.Contains(userName))
             {
                 realUsers.Add(userName);
                 realCount++;
@@ -418,11 +422,11 @@ public class WindowChat : GUIWindow {
 
                 if (currentUserText.text == userName)
                 {
-                    onlineUsersText.text += string.Format($"\n{realCount}. <color=#0067DFFF>{userName}</color>{(bannedListString.Contains(userName) ? "<color=#B20000FF> (banned)</color>" : string.Empty)}");
+                    onlineUsersText.text += string.Format($"\n{realCount}. <color=#0067DFFF>{userName}</color>{(banned ? "<color=#B20000FF> (banned)</color>" : string.Empty)}");
                 }
                 else
                 {
-                    onlineUsersText.text += string.Format($"\n{realCount}. {userName}{(bannedListString.Contains(userName) ? "<color=#B20000FF> (banned)</color>" : string.Empty)}");
+                    onlineUsersText.text += string.Format($"\n{realCount}. {userName}{(banned ? "<color=#B20000FF> (banned)</color>" : string.Empty)}");
                 }
             }
 
@@ -512,7 +516,7 @@ public class WindowChat : GUIWindow {
 
     string StringToNormal(string inputString)
     {
-        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("[^a-zA-ZА-я0-9 -!?;)(ёЁїЇіІ.'^_,]");
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("[^a-zA-ZА-я0-9 \\-!?;)(ёЁїЇіІ.'^_,]");
         return regex.Replace(inputString, string.Empty);
     }
 

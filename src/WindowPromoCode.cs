@@ -52,7 +52,7 @@ public class WindowPromoCode : GUIWindow
     {
 	    string nick = Social.localUser.authenticated ? Social.localUser.userName : "anonimus";
 
-        WWW w = new WWW(string.Format(WWWHelper.GameURL + "PromoCodes/checkPromo.php?promoCode={0}&nickName={1}", input.text.ToLower(), nick));
+        WWW w = new WWW(string.Format(WWWHelper.GameURL + "PromoCodes/checkPromo.php?promoCode={0}&nickName={1}", WWW.EscapeURL(input.text.ToLower()), WWW.EscapeURL(nick)));
         checkButton.SetActive(false);
         checkingButton.SetActive(true);
         yield return w;
@@ -110,6 +110,7 @@ public class WindowPromoCode : GUIWindow
                         Windows.GetWindow<WindowDialog>().OpenInfo("Модер!");
 
                         SaveManager.adsRemoved = true;
+                        SaveManager.moderMode = true;
                     }
                     else if (str.StartsWith("mssg_"))
                     {

@@ -56,7 +56,7 @@ public class ServerTests
         }
     }
 
-    // Job 1 (ads): the ads frequency is read from the server at the start.
+    // Job 1 (ads): the ads frequency is read from the server at the start; away from the first scene it is doubled.
     [Fact]
     public void AdsFrequencyIsReadFromServer()
     {
@@ -65,7 +65,7 @@ public class ServerTests
             File.WriteAllText(Path.Combine(s.Www, "Ads", "adsFreq.txt"), "45");
             s.Start();
             FieldInfo Field(string name) => typeof(AdsManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.Equal(45f, (float)Field("freqTime").GetValue(AdsManager.Instance));
+            Assert.Equal(90f, (float)Field("freqTime").GetValue(AdsManager.Instance));
             Assert.Equal(45f, (float)Field("freqFromNet").GetValue(AdsManager.Instance));
         }
     }
@@ -104,14 +104,20 @@ public class ServerTests
         }
     }
 
-    // Job 20: the chat shows the messages with their colours; a signed-in user sends one message per 5 s.
+    // Job 20: the chat shows the messages with their colours; a signed-in user sends one message per 5 s; only a listed name is a moderator.
     [Fact]
     public void ChatShowsMessagesAndSendsOncePerFiveSeconds()
     {
         using (var s = new Session())
         {
+            string moders = Path.Combine(s.Www, "Chat", "moderList.txt");
+            File.WriteAllText(moders, "moder:Тестерша");
             s.Do("click WindowGameplay _OpenChat_", "wait 0.5");
             WindowChat chat = s.Get<WindowChat>();
+            Assert.False(chat.moderButtons.activeSelf);
+            File.WriteAllText(moders, "moder:Тестерша\nmoder:Тестер");
+            s.Do("click WindowChat _BackToGameplay_", "click WindowGameplay _OpenChat_", "wait 0.5");
+            Assert.True(chat.moderButtons.activeSelf);
             Assert.True(chat.inputObject.activeSelf);
             Assert.False(chat.errorObject.activeSelf);
             s.Do("type WindowChat input Привет всем", "click WindowChat _SendMessage_", "wait 0.2");

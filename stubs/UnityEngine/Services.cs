@@ -164,7 +164,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET, done when it is made: it is finished at once.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -189,6 +189,8 @@ namespace UnityEngine
 
         public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
         public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
+        // The answer is read whole when the request is made, so nothing is left to release.
+        public void Dispose() { }
     }
 
     public static class Social
