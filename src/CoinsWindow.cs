@@ -106,8 +106,6 @@ public class CoinsWindow : GUIWindow {
     {
         SaveManager.vkIn = true;
         Windows.GetWindow<WindowSettings>()._OpenVkPage_();
-        Windows.GetWindow<WindowSettings>()._OpenVkPage_();
-        Windows.GetWindow<WindowSettings>()._OpenVkPage_();
         Windows.GetWindow<WindowDialog>().OpenInfo("Добавлено 300 монет!");
         SaveManager.coinsCount += 300;
 

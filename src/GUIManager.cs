@@ -14,6 +14,7 @@ public class GUIManager : MonoBehaviour {
         Painter_BrushMode selectedMode = (Painter_BrushMode)(newMode == 0 ? 1 : 0);
         string colorString = selectedMode == Painter_BrushMode.PAINT ? "orange" : "purple";
         guiTextMode.text = "<b>Mode:</b><color=" + colorString + ">" + selectedMode.ToString() + "</color>";
+        painter.SetBrushMode(selectedMode);
     }
 
     public void UpdateSizeSlider() {

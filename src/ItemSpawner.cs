@@ -34,9 +34,9 @@ public class ItemSpawner : MonoBehaviour {
     {
         get
         {
-            // Each char is one digit, so only the first 10 items can be selected; an empty string
-            // (all frequencies zero) makes indexing fail.
-            int n = Int32.Parse(string.Empty + itemsFreqs[Random.Range(0, itemsFreqs.Length)]);
+            // Each char is one index counted from '0'; an empty string (all frequencies zero) makes
+            // indexing fail.
+            int n = itemsFreqs[Random.Range(0, itemsFreqs.Length)] - '0';
             return items[n];
         }
     }
@@ -50,7 +50,7 @@ public class ItemSpawner : MonoBehaviour {
         {
             for (int j = 0; j < items[i].frequency; j++)
             {
-                itemsFreqs += i.ToString();
+                itemsFreqs += (char)('0' + i);
             }
         }
         // Shuffle by random Guid order; picking a random char already gives the weights, so order
@@ -92,7 +92,7 @@ public class ItemSpawner : MonoBehaviour {
     {
         queueSpawning = true;
         // Starts at −1, so count 4 gives rows y −1, 0, 1, 2.
-        for (int i = -1; i < count; i++)
+        for (int i = -1; i < count - 1; i++)
         {
             SpawnItem(queueObj, i, xPos);
 

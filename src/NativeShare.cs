@@ -57,6 +57,7 @@ public class NativeShare : MonoBehaviour
         screenTexture.Apply();
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
         // The name has one-second resolution, so two shares in the same second write to the same
         // file.

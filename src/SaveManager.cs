@@ -200,7 +200,7 @@ public class SaveManager
 
     #region Weapon
 
-    public static string GetAppliedWeapon() { return PlayerPrefs.GetString("weaponapplied"); }
+    public static string GetAppliedWeapon() { return PlayerPrefs.GetString("appliedWeapon"); }
 
     public static string SelectedWeapon
     {

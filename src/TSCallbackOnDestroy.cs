@@ -14,7 +14,7 @@ public class TSCallbackOnDestroy : MonoBehaviour {
     private void OnDestroy() {
         // The callback gets the remembered mesh, then the reference is dropped so this component
         // no longer holds it.
-        callWithMeshOnDestroy(mesh);
+        callWithMeshOnDestroy?.Invoke(mesh);
         mesh = null;
     }
 }

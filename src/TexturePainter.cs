@@ -207,8 +207,8 @@ public class TexturePainter : MonoBehaviour
         destTex.ReadPixels(texR, 0, 0);
         // Applies the Pixels loaded into the Texture and uploads the Texture data to the GPU, making the changes visible the graphics card.
         destTex.Apply();
-        // Reset the Active Render Texture
-        RenderTexture.active = null;
+        // Restore the previously Active Render Texture
+        RenderTexture.active = previousActive;
 
         // Set Texture to the PaintCanvas Material
         baseMaterial.mainTexture = destTex;
@@ -242,6 +242,10 @@ public class TexturePainter : MonoBehaviour
 
     void ShowCursor() {
         saving = false;
+    }
+
+    public void SetBrushMode(Painter_BrushMode brushMode) {
+        mode = brushMode;
     }
 
     /// <summary>

@@ -30,9 +30,9 @@ public class TouchZone : MonoBehaviour
     {
         if (swiped)
         {
-            // On release the push springs back. It goes sideways when |deltaX| exceeds deltaY,
-            // upward only when deltaY is positive, and otherwise only the sound plays.
-            if (Mathf.Abs(deltaX) > deltaY)
+            // On release the push springs back. It goes sideways when |deltaX| exceeds |deltaY|, as
+            // the drag did, upward only when deltaY is positive, and otherwise only the sound plays.
+            if (Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
             {
                 ModelController.Instance.animat.PlayClip(deltaX > 0 ? @"PushBackRight" : @"PushBackLeft");
                 ModelController.Instance.animat.freezeTime = false;

@@ -20,7 +20,8 @@ public class ValuesController : MonoBehaviour
 	public float[] values;
 
 	/// <summary>
-	/// Seconds since the local-time epoch when each meter was last full; points move it forward.
+	/// Seconds since the Unix epoch (UTC) when each meter was last full; points move it forward,
+	/// up to now.
 	/// </summary>
 	private int[] timestampes;
 
@@ -43,9 +44,9 @@ public class ValuesController : MonoBehaviour
 	
 	public void AddPoints(ActionType action, int points)
 	{
-		// Adding points moves the timestamp later, refilling by that many seconds; above full is
-		// capped at 100.
-		timestampes[(int)action] += points;
+		// Adding points moves the timestamp later, refilling by that many seconds; it is capped at
+		// now, so a full meter banks nothing.
+		timestampes[(int)action] = Mathf.Min(timestampes[(int)action] + points, ConvertToToTimestamp(DateTime.Now));
 		SaveTimeStamps();
 	}
 
@@ -125,7 +126,7 @@ public class ValuesController : MonoBehaviour
 
 	private int ConvertToToTimestamp(DateTime value)
 	{
-		TimeSpan elapsedTime = value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
+		TimeSpan elapsedTime = value.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		return (int)elapsedTime.TotalSeconds;
 	}
 }

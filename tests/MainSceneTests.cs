@@ -41,7 +41,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 4: taps on the head, belly and a hand click and play that part; a swipe scrubs a push and springs back.
+    // Job 4: taps on the head, belly and a hand click and play that part; a swipe scrubs a push and springs back, a downward one not sideways.
     [Fact]
     public void TapsPlayPartsAndSwipeSpringsBack()
     {
@@ -65,6 +65,8 @@ public class MainSceneTests
             // A tap after a swipe is a tap again, not a spring-back.
             string tap = s.Do("wait 2", "tap Head", "screen");
             Assert.True(!tap.Contains("jellyBack") && tap.Contains("bear: Head;"));
+            Assert.Contains("bear: PushUp;", s.Do("wait 2", "mouse down 360 640", "mouse drag 360 520", "screen"));
+            Assert.DoesNotMatch("PushBack(Left|Right)", s.Do("mouse up 360 520", "screen"));
         }
     }
 
@@ -265,7 +267,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 25: the FPS readout, the brush-mode label and size slider, and a SuperButton pressed.
+    // Job 25: the FPS readout, the brush-mode label (the painter takes the mode) and size slider, and a SuperButton pressed.
     [Fact]
     public void SmallPartsShowAndClick()
     {
@@ -276,6 +278,7 @@ public class MainSceneTests
 
             Assert.Contains("guiTextMode: <b>Mode:</b><color=orange>PAINT</color>", s.Do(Paint, "wait 1.5", "click GUIManager SetBrushMode 1", "screen"));
             Assert.Contains("guiTextMode: <b>Mode:</b><color=purple>DECAL</color>", s.Do("click GUIManager SetBrushMode 0", "screen"));
+            Assert.Contains("mode = DECAL", s.Do("inspect TexturePainter mode"));
             var gui = s.Get<GUIManager>();
             gui.sizeSlider.value = 2;
             s.Do("click GUIManager UpdateSizeSlider");
