@@ -404,6 +404,7 @@ public class WindowChat : GUIWindow {
         onlineUsersText.text = string.Empty;
 
         realUsers = new List<string>();
+        string[] bannedUsers = bannedListString.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
         int realCount = 0;
         for (int i = 0; i < lines.Length - 1; i++)
         {
@@ -411,7 +412,7 @@ public class WindowChat : GUIWindow {
 
             string userName = fragments[1];
 
-            bool banned = bannedListString.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None).Contains(userName);
+            bool banned = bannedUsers.Contains(userName);
 
             if (userName != "UNDEFINED" && userName != "Аноним" && !realUsers.Contains(userName))
             {
