@@ -85,7 +85,7 @@ public class ItemSpawner : MonoBehaviour {
         float posx = xPos == 666f ? Mathf.Sign(Mathf.Sin(Random.Range(0, 1000))) * 3f : xPos;
         float posy = yPos == 666f ? Random.Range(-1, 3) : yPos;
         GameObject spawnObj = obj == null ? RandomItem.prefab : obj;
-        GameObject spawned = (GameObject)Instantiate(spawnObj, new Vector3(posx, posy, 0.75f), spawnObj.transform.rotation);
+        Instantiate(spawnObj, new Vector3(posx, posy, 0.75f), spawnObj.transform.rotation);
     }
 
     IEnumerator SpawnQueueVertical(GameObject queueObj, int count, float delay, float xPos = 666)

@@ -25,8 +25,7 @@ public class LeaderboardManager : MonoBehaviour
 
     void Start()
     {
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on while the game runs.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         var config = new PlayGamesClientConfiguration.Builder().Build();
         PlayGamesPlatform.InitializeInstance(config);

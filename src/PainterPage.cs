@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
@@ -180,9 +181,9 @@ public class PainterPage : MonoBehaviour
 	{
 		// A second tap during the 0.2 s turn is ignored, which stops a target angle being computed
 		// from a half-turned bear.
-		if (!global::Holoville.HOTween.HOTween.IsTweening(bearObject))
+		if (!HOTween.IsTweening(bearObject))
 		{
-			global::Holoville.HOTween.HOTween.To(bearObject, 0.2f, "eulerAngles", bearObject.eulerAngles + Vector3.up * 180f);
+			HOTween.To(bearObject, 0.2f, "eulerAngles", bearObject.eulerAngles + Vector3.up * 180f);
 
 			// The brush cursor is flipped on two axes so it faces the turned bear.
 			painter.brushCursor.transform.eulerAngles += Vector3.right * 180;

@@ -230,7 +230,6 @@ public class TexturePainter : MonoBehaviour
     /// <param name="savedTexture">Saved texture.</param>
     IEnumerator SaveTextureToFile(Texture2D savedTexture)
     {
-        DateTime date = System.DateTime.Now;
         // Encoding and writing run synchronously before the first yield. Only the reload is
         // deferred by one frame.
         byte[] bytes = savedTexture.EncodeToPNG();

@@ -59,7 +59,7 @@ public class TouchZone : MonoBehaviour
                     return;
 
                 // Integer range 70 to 129, giving a pitch of 0.70 to 1.29.
-                SoundManager.Instance.PlayClip(touchMouseClip, 1, Random.Range(70, 130) / 1e2f);
+                SoundManager.Instance.PlayClip(touchMouseClip, 1, Random.Range(70, 130) / 100f);
                 // Head and Mouth share the Head animation.
                 if (zoneType == TouchZoneType.Head || zoneType == TouchZoneType.Mouth)
                     ModelController.Instance.Animate(@"Head");
@@ -79,7 +79,7 @@ public class TouchZone : MonoBehaviour
                         // the fart.
                         if (Random.Range(1, 1000) % 7 == 0)
                         {
-                            SoundManager.Instance.PlayClip(fartClip, 1, Random.Range(70, 130) / 1e2f);
+                            SoundManager.Instance.PlayClip(fartClip, 1, Random.Range(70, 130) / 100f);
                             EmotionController.Instance.Say(fartPhraseClip);
                         }
                         else if (Random.Range(0, 1000) % 3 == 0)
@@ -122,13 +122,13 @@ public class TouchZone : MonoBehaviour
                 ModelController.Instance.animat.freezeTime = true;
                 // The drag distance scrubs the frozen clip, e.g. 10 units sets the time to 0.2.
                 // deltaY makes this negative when dragging upward.
-                ModelController.Instance.animat.SetTime(Mathf.Abs(deltaX) * 2e-2f);
+                ModelController.Instance.animat.SetTime(Mathf.Abs(deltaX) * 0.02f);
             }
             else
             {
                 ModelController.Instance.animat.PlayClip(@"PushUp");
                 ModelController.Instance.animat.freezeTime = true;
-                ModelController.Instance.animat.SetTime(deltaY * 2e-2f);
+                ModelController.Instance.animat.SetTime(deltaY * 0.02f);
             }
         }
     }

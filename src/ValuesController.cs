@@ -23,12 +23,12 @@ public class ValuesController : MonoBehaviour
 	/// Seconds since the Unix epoch (UTC) when each meter was last full; points move it forward,
 	/// up to now.
 	/// </summary>
-	private int[] timestampes;
+	private int[] timestamps;
 
 	private void Start ()
 	{
 		values = new float[4];
-		timestampes = new int[4];
+		timestamps = new int[4];
 
 		// On the very first run the meters start partly empty, between one sixth and all of their
 		// span.
@@ -38,7 +38,7 @@ public class ValuesController : MonoBehaviour
 			PlayerPrefs.SetInt("Already", 1);
 		};
 
-		LoadTimestampes();
+		LoadTimestamps();
 		UpdateValues();
     }
 	
@@ -46,7 +46,7 @@ public class ValuesController : MonoBehaviour
 	{
 		// Adding points moves the timestamp later, refilling by that many seconds; it is capped at
 		// now, so a full meter banks nothing.
-		timestampes[(int)action] = Mathf.Min(timestampes[(int)action] + points, ConvertToToTimestamp(DateTime.Now));
+		timestamps[(int)action] = Mathf.Min(timestamps[(int)action] + points, ConvertToTimestamp(DateTime.Now));
 		SaveTimeStamps();
 	}
 
@@ -59,7 +59,7 @@ public class ValuesController : MonoBehaviour
 	{
 		for (int i = 0; i < 4; i++)
 		{
-            PlayerPrefs.SetInt("Timestamp" + i, ConvertToToTimestamp(DateTime.Now) - UnityEngine.Random.Range(spendSeconds[i]/6, spendSeconds[i]));
+            PlayerPrefs.SetInt("Timestamp" + i, ConvertToTimestamp(DateTime.Now) - UnityEngine.Random.Range(spendSeconds[i]/6, spendSeconds[i]));
 		}
 	}
 
@@ -67,7 +67,7 @@ public class ValuesController : MonoBehaviour
 	{
 		for (int i = 0; i < 4; i++)
 		{
-            PlayerPrefs.SetInt("Timestamp" + i, ConvertToToTimestamp(DateTime.Now));
+            PlayerPrefs.SetInt("Timestamp" + i, ConvertToTimestamp(DateTime.Now));
 		}
 	}
 
@@ -75,21 +75,21 @@ public class ValuesController : MonoBehaviour
 	{
 		for (int i = 0; i < 4; i++)
 		{
-            PlayerPrefs.SetInt("Timestamp" + i, timestampes[i]);
+            PlayerPrefs.SetInt("Timestamp" + i, timestamps[i]);
 		}
 	}
 
-	private void LoadTimestampes()
+	private void LoadTimestamps()
 	{
 		for (int i = 0; i < 4; i++)
 		{
-            timestampes[i] = PlayerPrefs.GetInt("Timestamp" + i);
+            timestamps[i] = PlayerPrefs.GetInt("Timestamp" + i);
             // A zero means no stored value, so the meter starts full.
-            if (timestampes[i] == 0)
+            if (timestamps[i] == 0)
             {
-                timestampes[i] = ConvertToToTimestamp(DateTime.Now);
-                PlayerPrefs.SetInt("Timestamp" + i, timestampes[i]);
-				Debug.LogWarning("Save timestamp: " + timestampes[i]);
+                timestamps[i] = ConvertToTimestamp(DateTime.Now);
+                PlayerPrefs.SetInt("Timestamp" + i, timestamps[i]);
+				Debug.LogWarning("Save timestamp: " + timestamps[i]);
             }
         }
 	}
@@ -98,16 +98,16 @@ public class ValuesController : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            int lastTime = ConvertToToTimestamp(DateTime.Now) - timestampes[i];
+            int lastTime = ConvertToTimestamp(DateTime.Now) - timestamps[i];
 			// The timestamp is clamped so a long absence cannot leave a meter more than one full
 			// span behind, and points then refill from empty.
 			if (lastTime > spendSeconds[i])
 			{
-				timestampes[i] = ConvertToToTimestamp(DateTime.Now) - spendSeconds[i];
+				timestamps[i] = ConvertToTimestamp(DateTime.Now) - spendSeconds[i];
 			}
 
             // For a 3000 s span and 1500 s elapsed the meter reads 50.
-            values[i] = ((float)spendSeconds[i] - (float)lastTime) / spendSeconds[i] * 100f;
+            values[i] = ((float)spendSeconds[i] - lastTime) / spendSeconds[i] * 100f;
             // Values below 5 show as empty.
             values[i] = values[i] < 5 ? 0 : values[i] > 100 ? 100 : values[i];
             colorCircles[i].sprite = values[i] < 25 ? colorSprites[2] : values[i] < 60 ? colorSprites[1] : colorSprites[0];
@@ -124,7 +124,7 @@ public class ValuesController : MonoBehaviour
         }
     }
 
-	private int ConvertToToTimestamp(DateTime value)
+	private int ConvertToTimestamp(DateTime value)
 	{
 		TimeSpan elapsedTime = value.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		return (int)elapsedTime.TotalSeconds;
