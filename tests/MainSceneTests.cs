@@ -27,7 +27,7 @@ public class MainSceneTests
         return s;
     }
 
-    // Job 2: on the first launch only, the other-game window opens after 3 s; its back button returns to gameplay.
+    // On the first launch only, the other-game window opens after 3 s; its back button returns to gameplay.
     [Fact]
     public void FirstLaunchWindowOpensOnceAndGoesBack()
     {
@@ -41,7 +41,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 4: taps on the head, belly and a hand click and play that part; a swipe scrubs a push and springs back, a downward one not sideways.
+    // Taps on the head, belly and a hand click and play that part; a swipe scrubs a push and springs back, a downward one not sideways.
     [Fact]
     public void TapsPlayPartsAndSwipeSpringsBack()
     {
@@ -70,7 +70,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 5: a speaking mouth cycles talking textures for the clip's length, then returns; locked eyes return.
+    // A speaking mouth cycles talking textures for the clip's length, then returns; locked eyes return.
     [Fact]
     public void TalkingMouthCyclesThenReturnsAndEyesReturn()
     {
@@ -103,7 +103,7 @@ public class MainSceneTests
         Assert.Same(values.colorSprites[value < 25 ? 2 : value < 60 ? 1 : 0], values.colorCircles[i].sprite);
     }
 
-    // Job 6: on the very first run the meters are partly empty; AddPoints refills one; fill and colour follow.
+    // On the very first run the meters are partly empty; AddPoints refills one; fill and colour follow.
     [Fact]
     public void FirstRunMetersPartlyEmptyAndPointsRefill()
     {
@@ -118,7 +118,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 6: meters drain from saved time stamps (under 5 reads empty); after a long absence points refill from empty.
+    // Meters drain from saved time stamps (under 5 reads empty); after a long absence points refill from empty.
     [Fact]
     public void MetersDrainFromSavedStamps()
     {
@@ -135,7 +135,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 7: each mode shows its page, window and colliders; every third switch shows an interstitial first.
+    // Each mode shows its page, window and colliders; every third switch shows an interstitial first.
     [Fact]
     public void ModesSwitchPagesAndEveryThirdShowsAd()
     {
@@ -164,7 +164,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 8: the bear wears exactly the applied cloth of each type; unapply takes it off; the next start wears them again.
+    // The bear wears exactly the applied cloth of each type; unapply takes it off; the next start wears them again.
     [Fact]
     public void BearWearsAppliedClothOfEachType()
     {
@@ -180,7 +180,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 9: shops list by level then price, exclusives only once owned; buying takes the price and gives the item.
+    // Shops list by level then price, exclusives only once owned; buying takes the price and gives the item.
     [Fact]
     public void ShopListsByLevelThenPriceAndBuyGivesItem()
     {
@@ -197,7 +197,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 9: too low a level or too few coins refuse the item with their message; the lock follows the HUD's level.
+    // Too low a level or too few coins refuse the item with their message; the lock follows the HUD's level.
     [Fact]
     public void ShopRefusesWithoutLevelOrCoins()
     {
@@ -216,7 +216,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 10: the rewarded video gives an ad item and starts the shared 30 s cooldown with its timer text.
+    // The rewarded video gives an ad item and starts the shared 30 s cooldown with its timer text.
     [Fact]
     public void AdVideoGivesItemAndStartsCooldown()
     {
@@ -237,7 +237,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 10: with no video ready an ad item is sold for coins.
+    // With no video ready an ad item is sold for coins.
     [Fact]
     public void AdItemSoldForCoinsWithoutVideo()
     {
@@ -252,7 +252,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 11: applying a colour colours the bear's body.
+    // Applying a colour colours the bear's body.
     [Fact]
     public void AppliedColourColoursBear()
     {
@@ -267,7 +267,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 25: the FPS readout, the brush-mode label (the painter takes the mode) and size slider, and a SuperButton pressed.
+    // The FPS readout, the brush-mode label (the painter takes the mode) and size slider, and a SuperButton pressed.
     [Fact]
     public void SmallPartsShowAndClick()
     {
@@ -293,7 +293,7 @@ public class MainSceneTests
         }
     }
 
-    // Job 25: with ads removed the third switch runs at once, with no interstitial.
+    // With ads removed the third switch runs at once, with no interstitial.
     [Fact]
     public void AdsRemovedSwitchStillWorks()
     {

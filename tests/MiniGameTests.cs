@@ -36,7 +36,7 @@ public class MiniGameTests
 
     static string Swipe(Session s, Vector2 at) => s.Do($"swipe {at.x} {at.y - 100} {at.x} {at.y + 300}");
 
-    // Job 26: a swipe slices a fruit into two bursting pieces with its sounds, the score and coins go up; a fallen fruit
+    // A swipe slices a fruit into two bursting pieces with its sounds, the score and coins go up; a fallen fruit
     // ends the round with score and best kept and reported; back returns to "Main" with the coins.
     [Fact]
     public void SliceScoresThenFallenFruitEndsRoundWithBest()
@@ -71,7 +71,7 @@ public class MiniGameTests
         }
     }
 
-    // Job 26: slicing "Валерка" ends the round at once; try again restarts the scene; a lower second score keeps the best.
+    // Slicing "Валерка" ends the round at once; try again restarts the scene; a lower second score keeps the best.
     [Fact]
     public void SlicingValerkaEndsRoundAndLowerScoreKeepsBest()
     {
@@ -101,7 +101,7 @@ public class MiniGameTests
         }
     }
 
-    // Job 27: a drag down fills the power bar, release jumps, landing returns to idle; items fly across; an eatable one
+    // A drag down fills the power bar, release jumps, landing returns to idle; items fly across; an eatable one
     // gives its coins and a point, a bee ends the round with the best kept.
     [Fact]
     public void JumpEatsBerriesUntilBeeEndsRound()
@@ -141,7 +141,7 @@ public class MiniGameTests
         }
     }
 
-    // Job 27: after a bee, eatable items give nothing; a lower second round keeps the jump best.
+    // After a bee, eatable items give nothing; a lower second round keeps the jump best.
     [Fact]
     public void JumpAfterBeeGivesNothingAndKeepsBest()
     {
@@ -169,7 +169,7 @@ public class MiniGameTests
         }
     }
 
-    // Job 28: stars that reach the bear are collected with coins and the coin sound; one that passes by stays.
+    // Stars that reach the bear are collected with coins and the coin sound; one that passes by stays.
     [Fact]
     public void SpaceStarsReachingBearAreCollected()
     {

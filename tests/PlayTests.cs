@@ -23,7 +23,7 @@ public class PlayTests
 
     static bool Near(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
 
-    // Job 13: a brush on the cursor, moved by a press; apply stamps, saves the canvas, uses it up; clear after "yes".
+    // A brush on the cursor, moved by a press; apply stamps, saves the canvas, uses it up; clear after "yes".
     [Fact]
     public void BrushStampsSavesCanvasIsUsedUpAndClearEmpties()
     {
@@ -48,7 +48,7 @@ public class PlayTests
         }
     }
 
-    // Job 13: size, rotate, mirror, turning the bear, unapply; rule: an exclusive brush is not used up.
+    // Size, rotate, mirror, turning the bear, unapply; rule: an exclusive brush is not used up.
     [Fact]
     public void CursorTransformsUnapplyAndExclusiveBrushStays()
     {
@@ -74,7 +74,7 @@ public class PlayTests
         }
     }
 
-    // Job 14: own-text window: fonts cycle, empty text ignored, the text goes on the cursor.
+    // Own-text window: fonts cycle, empty text ignored, the text goes on the cursor.
     [Fact]
     public void OwnTextBrushCyclesFontsAndPutsTextOnCursor()
     {
@@ -97,7 +97,7 @@ public class PlayTests
         }
     }
 
-    // Job 15: a thrown projectile hits, pushes, angers the bear, sticks, a new one comes, and the bear comes to rest, so each
+    // A thrown projectile hits, pushes, angers the bear, sticks, a new one comes, and the bear comes to rest, so each
     // later throw at the head, belly or a hand hits too; buying or applying darts switches.
     [Fact]
     public void ThrownProjectileHitsAndIsReplacedAndDartsSwitchWeapon()
@@ -136,7 +136,7 @@ public class PlayTests
         }
     }
 
-    // Job 16: videos (skipped, failed, watched with its cooldown) and the group give their coins.
+    // Videos (skipped, failed, watched with its cooldown) and the group give their coins.
     [Fact]
     public void CoinsWindowVideoAndGroupGiveCoins()
     {
@@ -159,7 +159,7 @@ public class PlayTests
         }
     }
 
-    // Job 17: level, star and points; a new level pauses with its reward, once; admin erase.
+    // Level, star and points; a new level pauses with its reward, once; admin erase.
     [Fact]
     public void NewLevelPausesAndRewardsOnceAndAdminErases()
     {
@@ -182,7 +182,7 @@ public class PlayTests
         }
     }
 
-    // Job 17 (rule): level 2 over 100 points, 3 over 230; the shop's level lock agrees with the HUD.
+    // Level 2 over 100 points, 3 over 230; the shop's level lock agrees with the HUD.
     [Fact]
     public void LevelThresholdsAgreeInHudAndShop()
     {
@@ -202,7 +202,7 @@ public class PlayTests
         }
     }
 
-    // Job 18: the lonely clip after 8 quiet s, the rate chain after 220 s, the group question after 300 s.
+    // The lonely clip after 8 quiet s, the rate chain after 220 s, the group question after 300 s.
     [Fact]
     public void PromptsComeOnTime()
     {
@@ -229,7 +229,7 @@ public class PlayTests
         }
     }
 
-    // Job 19: settings open the group and store pages; promo and own-text windows go back to them.
+    // Settings open the group and store pages; promo and own-text windows go back to them.
     [Fact]
     public void SettingsOpenAddressesAndWindowsGoBackToThem()
     {
@@ -249,7 +249,7 @@ public class PlayTests
         }
     }
 
-    // Job 22: sign-in at the first start; the points button reports and shows the points board.
+    // Sign-in at the first start; the points button reports and shows the points board.
     [Fact]
     public void SignInAtStartAndPointsBoardShown()
     {
@@ -261,7 +261,7 @@ public class PlayTests
         }
     }
 
-    // Job 23: camera sound, then a screenshot and the share intent; the up buttons come back.
+    // Camera sound, then a screenshot and the share intent; the up buttons come back.
     [Fact]
     public void ShareSavesScreenshotAndSendsIntent()
     {
@@ -279,7 +279,7 @@ public class PlayTests
         }
     }
 
-    // Job 24: the help button with the game page; help pauses time until OK.
+    // The help button with the game page; help pauses time until OK.
     [Fact]
     public void HowToPlayPausesUntilOk()
     {

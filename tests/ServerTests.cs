@@ -21,7 +21,7 @@ public class ServerTests
 
     static string Chat(Session s) => s.Get<WindowChat>().chatText.text;
 
-    // Job 1: the textures saved at the first start are read from the data folder at the next start, with no server.
+    // The textures saved at the first start are read from the data folder at the next start, with no server.
     [Fact]
     public void TexturesAreReusedFromDataFolderWithoutServer()
     {
@@ -38,7 +38,7 @@ public class ServerTests
         }
     }
 
-    // Job 3: a newer server version opens the update question with the what's-new text; an equal one does not.
+    // A newer server version opens the update question with the what's-new text; an equal one does not.
     [Fact]
     public void NewerServerVersionAsksToUpdateWithWhatsNew()
     {
@@ -56,7 +56,7 @@ public class ServerTests
         }
     }
 
-    // Job 1 (ads): the ads frequency is read from the server at the start; away from the first scene it is doubled.
+    // The ads frequency is read from the server at the start; away from the first scene it is doubled.
     [Fact]
     public void AdsFrequencyIsReadFromServer()
     {
@@ -70,7 +70,7 @@ public class ServerTests
         }
     }
 
-    // Job 12: buying and applying "Парк" shows its room with the downloaded textures and hides the standard one.
+    // Buying and applying "Парк" shows its room with the downloaded textures and hides the standard one.
     [Fact]
     public void ParkBackgroundShowsDownloadedTexturesAndHidesStandard()
     {
@@ -92,7 +92,7 @@ public class ServerTests
         }
     }
 
-    // Job 12: with no textures (no server at the first start) the backgrounds shop shows its error object.
+    // With no textures (no server at the first start) the backgrounds shop shows its error object.
     [Fact]
     public void BackgroundShopShowsErrorWithoutTextures()
     {
@@ -104,7 +104,7 @@ public class ServerTests
         }
     }
 
-    // Job 20: the chat shows the messages with their colours; a signed-in user sends one message per 5 s; only a listed name is a moderator.
+    // The chat shows the messages with their colours; a signed-in user sends one message per 5 s; only a listed name is a moderator.
     [Fact]
     public void ChatShowsMessagesAndSendsOncePerFiveSeconds()
     {
@@ -131,7 +131,7 @@ public class ServerTests
         }
     }
 
-    // Job 20 (and 21's admin code): the admin sees the online list, walks it, bans and unbans; a banned user can't send.
+    // The admin (set by the admin code) sees the online list, walks it, bans and unbans; a banned user can't send.
     [Fact]
     public void ChatAdminBansAndUnbansOnlineUser()
     {
@@ -170,7 +170,7 @@ public class ServerTests
         }
     }
 
-    // Job 20: the admin's (no 5 s limit) and support's messages, the admin message; clearing and disabling show at the next refresh.
+    // The admin's (no 5 s limit) and support's messages, the admin message; clearing and disabling show at the next refresh.
     [Fact]
     public void ChatAdminSetsMessagesClearsAndDisables()
     {
@@ -200,7 +200,7 @@ public class ServerTests
         }
     }
 
-    // Job 21: each server code gives its reward once.
+    // Each server code gives its reward once.
     [Fact]
     public void PromoCodesGiveTheirRewards()
     {
@@ -225,7 +225,7 @@ public class ServerTests
         }
     }
 
-    // Job 21: empty, unknown, unreadable, used by another player and used on this device each show their text.
+    // Empty, unknown, unreadable, used by another player and used on this device each show their text.
     [Fact]
     public void PromoCodeErrorsShowTheirTexts()
     {
@@ -248,7 +248,7 @@ public class ServerTests
         }
     }
 
-    // Jobs 20, 21: with the server stopped the chat and the promo check show their errors.
+    // With the server stopped the chat and the promo check show their errors.
     [Fact]
     public void WithoutServerChatAndPromoShowErrors()
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartTests
 {
-    // Job 1: the loading screen fetches each background texture, saves it in the data folder, then "Main" opens.
+    // The loading screen fetches each background texture, saves it in the data folder, then "Main" opens.
     [Fact]
     public void StartLoadsTexturesThenMain()
     {
